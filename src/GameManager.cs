@@ -201,6 +201,8 @@ public class GameManager : MonoBehaviour
         endLevelStar0.Play();
         endLevelStar1.Play();
         uiManager.openLevelCompPanel();
+        if (RateManager.isCooledDown())
+            rateManager.Rate();
         // Completing a level restarts the interstitial cooldown from its default.
         AdManager.interstitialCooldown = AdManager.defaultAdInterval;
         AdjustManager.LogEvent("lvl" + SaveLoadManager.getLevel());

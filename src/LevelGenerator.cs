@@ -726,6 +726,12 @@ public class LevelGenerator : MonoBehaviour
             case "E":
                 // OBSTACLE_TRIANGLE_Y_SIDE
                 return 16;
+            case "B":
+                // COLOR_SWAP
+                return 17;
+            case "O":
+                // HOLE
+                return 18;
             // Unknown shape letters fall back to the cube.
             default:
                 return 0;
