@@ -53,11 +53,14 @@ public static class Play
     public static GameObject[] Row(int row) =>
         Manager.levelGenerator.allObstacles.Where(o => o != null && o.name == row.ToString()).OrderBy(o => o.transform.position.x).ToArray();
 
-    /// <summary>Plays on, unsteered, until the ball is at the given height or the run ends.</summary>
-    public static void RideTo(float y)
+    /// <summary>Plays on, unsteered, until the condition holds (or 100 seconds have gone).</summary>
+    public static void Until(Func<bool> condition)
     {
-        for (int i = 0; i < 6000 && GameManager.isRunning && Ball.transform.position.y < y; i++) Engine.Frame();
+        for (int i = 0; i < 6000 && !condition(); i++) Engine.Frame();
     }
+
+    /// <summary>Plays on, unsteered, until the ball is at the given height or the run ends.</summary>
+    public static void RideTo(float y) => Until(() => !GameManager.isRunning || Ball.transform.position.y >= y);
 
     public static void CrashLeft()
     {
