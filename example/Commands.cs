@@ -37,15 +37,21 @@ public static class Commands
                 case "tap":
                     Button button = Find<Button>(words[1]);
                     if (!button.interactable) throw new ArgumentException(words[1] + " is not interactable");
-                    button.onClick.Invoke();
+                    Handle(button.onClick.Invoke);
                     break;
                 case "slide":
-                    Find<Slider>(words[1]).value = Number(words[2]);
+                    Slider slider = Find<Slider>(words[1]);
+                    float value = Number(words[2]);
+                    Handle(() => slider.value = value);
                     break;
                 case "type":
                     InputField field = Find<InputField>(words[1]);
-                    field.text = words.Length > 2 ? words[2].Replace("\\n", "\n") : "";
-                    field.onEndEdit.Invoke(field.text);
+                    string text = words.Length > 2 ? words[2].Replace("\\n", "\n") : "";
+                    Handle(() =>
+                    {
+                        field.text = text;
+                        field.onEndEdit.Invoke(text);
+                    });
                     break;
                 case "show":
                     Console.Write(Screen());
@@ -57,6 +63,19 @@ public static class Commands
         catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException)
         {
             Console.WriteLine("cannot do '" + line.Trim() + "': " + (e is ArgumentException ? e.Message : "a value is missing or wrong"));
+        }
+    }
+
+    /// <summary>Runs the game's handler; an error in it is logged and play goes on, as in Unity.</summary>
+    private static void Handle(Action handler)
+    {
+        try
+        {
+            handler();
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine(e.GetType().Name + ": " + e.Message);
         }
     }
 
