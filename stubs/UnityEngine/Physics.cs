@@ -35,7 +35,7 @@ namespace UnityEngine
         public PhysicMaterial material;
 
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-        public virtual Bounds bounds => new Bounds(transform.position, Abs(transform.lossyScale));
+        public Bounds bounds => new Bounds(transform.position, Abs(transform.lossyScale));
         internal static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
     }
 
