@@ -172,6 +172,16 @@ public static class Scenes
         finish.AddComponent<MeshRenderer>();
         finish.AddComponent<EndLevelTrigger>();
 
+        // The track's side walls, their inner faces at the edges of the camera's view, from below the
+        // start to beyond any finish line.
+        float halfWidth = cameraController.mainCam.orthographicSize * cameraController.mainCam.aspect;
+        foreach (int side in new[] { -1, 1 })
+        {
+            GameObject wall = Root(side < 0 ? "LeftWall" : "RightWall", side * (halfWidth + 0.5f), 0, 3.5f);
+            wall.transform.localScale = new Vector3(1, 4000, 10);
+            wall.AddComponent<BoxCollider>();
+        }
+
         game.levelGenerator = level;
         game.uiManager = ui;
         game.cameraController = cameraController;
@@ -344,7 +354,7 @@ public static class Scenes
         input.onEndEdit.AddListener(_ => rate.OnInputEndReview(input));
         review.SetActive(false);
         Label("txt_rate", ratePanel, false);
-        Label("txt_review", ratePanel, false).gameObject.SetActive(false);
+        Label("txt_review", ratePanel, true).gameObject.SetActive(false);
         Btn("btn_closeRate", ratePanel, false, rate.CloseAndroidPopup);
 
         GameObject gameEnd = Panel("pnl_gameEnd", canvas, false);

@@ -57,7 +57,9 @@ public class FirebaseManager : MonoBehaviour
         FirebaseRemoteConfig.SetDefaults(dict);
     }
 
-    private static void FetchDataAsync()
+    private static async void FetchDataAsync()
     {
+        await FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero);
+        FirebaseRemoteConfig.ActivateFetched();
     }
 }

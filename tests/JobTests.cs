@@ -51,6 +51,9 @@ public class JobTests
         Assert.True(score > 2);
         Assert.Contains("txt_score: " + score + "\n", Play.Screen);
         Assert.True(Play.Manager.uiManager.imgs.img_bar.fillAmount > 0.05f);
+        // A long drag stops at the track's wall.
+        Play.Do("press 540 300", "drag 0 300 0.5", "release", "wait 1");
+        Assert.InRange(Play.Ball.transform.position.x, -4.4f, -3.5f);
     }
 
     [Fact]
@@ -267,6 +270,7 @@ public class JobTests
         Assert.Contains("pnl_rate", Panels);
         Assert.Equal(3, SaveLoadManager.getLastRate());
         Play.Do("tap Star_btn1", "tap btn_rate");
+        Assert.Contains("txt_review: ", Play.Screen);
         Assert.DoesNotContain("open URL", Play.Printed());
         Play.Do("type inp_review Too fast for me", "tap btn_submit", "wait 0.5");
         Assert.Contains("open URL: mailto:contact@studio.example?subject=", Play.Printed());

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -22,8 +23,9 @@ public class RuleTests
     [Fact]
     public void CycleEnd_FinishingTheLastLevelOfACycleSavesTheCycleAndOpensTheEndGamePanel()
     {
+        File.WriteAllText("RemoteConfig.txt", "end_game_shown\tOn\n");
         Play.Game(("lvl", 100), ("levelCycle", 0));
-        Play.Manager.uiManager.isEndGameShown = true;
+        File.Delete("RemoteConfig.txt");
         Play.Do("tap pnl_touch");
         Play.RideTo(1000);
         Play.Do("wait 2");

@@ -1,5 +1,7 @@
 // Stand-in for Unity's physics (UnityEngine): rigidbodies that move by their velocity, box and sphere
-// colliders whose contacts are reported as Unity reports them. No gravity, no bounce.
+// colliders whose contacts are reported as Unity reports them. No gravity, no bounce. A static collider (solid,
+// no Rigidbody in its parents) stops a body that moves into it: the move is taken back along the blocked axis
+// and the velocity along that axis set to 0. Bodies pass through each other and through kinematic bodies.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,12 +86,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Moves every non-kinematic body by its velocity, then checks the pairs with a collider that
-        /// moved or is new, and reports the contacts that began or ended.
+        /// Moves every non-kinematic body by its velocity, axis by axis where no static collider blocks
+        /// it, then checks the pairs with a collider that moved or is new, and reports the contacts
+        /// that began or ended.
         /// </summary>
         internal static void Step(float dt)
         {
             var live = Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).ToList();
+            var statics = live.OfType<Collider>().Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
             foreach (Rigidbody rb in live.OfType<Rigidbody>().Where(r => !r.isKinematic))
             {
                 rb.velocity *= Mathf.Clamp01(1 - rb.drag * dt);
@@ -97,7 +101,16 @@ namespace UnityEngine
                 if ((rb.constraints & RigidbodyConstraints.FreezePositionX) != 0) d.x = 0;
                 if ((rb.constraints & RigidbodyConstraints.FreezePositionY) != 0) d.y = 0;
                 if ((rb.constraints & RigidbodyConstraints.FreezePositionZ) != 0) d.z = 0;
-                if (d != Vector3.zero) rb.transform.position += d;
+                foreach (Vector3 axis in new[] { Vector3.right, Vector3.up, new Vector3(0, 0, 1) })
+                {
+                    Vector3 step = Vector3.Scale(d, axis);
+                    if (step == Vector3.zero) continue;
+                    var before = Touching(rb, statics);
+                    rb.transform.position += step;
+                    if (Touching(rb, statics).All(before.Contains)) continue;
+                    rb.transform.position -= step;
+                    rb.velocity -= Vector3.Scale(rb.velocity, axis);
+                }
             }
             var colliders = live.OfType<Collider>().ToList();
             contacts.RemoveWhere(p => !p.Item1.gameObject.activeInHierarchy || !p.Item2.gameObject.activeInHierarchy);
@@ -122,13 +135,20 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The static colliders that the body's own solid colliders overlap.</summary>
+        private static List<Collider> Touching(Rigidbody rb, List<Collider> statics)
+        {
+            var own = rb.GetComponentsInChildren<Collider>().Where(c => !c.isTrigger && c.attachedRigidbody == rb).ToList();
+            return statics.Where(s => own.Any(c => Overlap(c, s))).ToList();
+        }
+
         private static bool Overlap(Collider a, Collider b)
         {
             if (a is SphereCollider sa && b is SphereCollider sb)
-                return (a.last.center - b.last.center).magnitude < sa.Radius + sb.Radius;
+                return (a.bounds.center - b.bounds.center).magnitude < sa.Radius + sb.Radius;
             if (b is SphereCollider) (a, b) = (b, a);
-            if (!(a is SphereCollider s)) return a.last.Intersects(b.last);
-            Vector3 c = a.last.center, min = b.last.min, max = b.last.max;
+            if (!(a is SphereCollider s)) return a.bounds.Intersects(b.bounds);
+            Vector3 c = a.bounds.center, min = b.bounds.min, max = b.bounds.max;
             Vector3 nearest = new Vector3(Mathf.Clamp(c.x, min.x, max.x), Mathf.Clamp(c.y, min.y, max.y), Mathf.Clamp(c.z, min.z, max.z));
             return (nearest - c).sqrMagnitude < s.Radius * s.Radius;
         }
