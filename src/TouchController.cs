@@ -10,6 +10,13 @@ public class TouchController : MonoBehaviour
 
     private Vector3 lastMousePos;
 
+    void Update()
+    {
+        // The press is caught on its own frame, which may run no physics step and so no FixedUpdate.
+        if (Input.GetMouseButtonDown(0))
+            lastMousePos = Input.mousePosition;
+    }
+
     void FixedUpdate()
     {
         if (inHole)

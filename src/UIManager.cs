@@ -26,6 +26,7 @@ public class UIManager : MonoBehaviour {
     public bool scoreActive;
     public int percentage;
     public float fillRate;
+    private float peakRate;
     public float alreadyFilled;
     public float noThanksDelay = 2f;
  
@@ -36,12 +37,13 @@ public class UIManager : MonoBehaviour {
         // Updates stop once rate passes 1 or falls to alreadyFilled or below, so the bar never
         // overfills and never shows less than the level's starting fill.
         if(rate <= 1 && GameManager.isRunning && rate > alreadyFilled) {
-            // Score grows only on new height. Falling back lowers the bar without taking points
-            // away.
-            if(rate > fillRate) {
+            // Score grows only on new height: it is measured from the run's peak, so falling back
+            // lowers the bar without taking points away, and climbing back to the peak adds none.
+            if(rate > peakRate) {
                 // The fill gain is converted back to world units, so a rise of 0.1 in rate with
                 // max_Y 50 adds 5 points.
-                GameManager.instance.score += (rate - fillRate) * max_Y;
+                GameManager.instance.score += (rate - peakRate) * max_Y;
+                peakRate = rate;
             }
             txts.txt_score.text = ((int)GameManager.instance.score).ToString();
             fillRate = rate;
@@ -81,7 +83,7 @@ public class UIManager : MonoBehaviour {
     // -----------------------------------------------------------------------------------------
     
     public void resetFillAmount() {
-        fillRate = alreadyFilled;
+        fillRate = peakRate = alreadyFilled;
         imgs.img_bar.fillAmount = alreadyFilled; 
     }
     // -----------------------------------------------------------------------------------------

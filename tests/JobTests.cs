@@ -46,11 +46,22 @@ public class JobTests
         Assert.Equal(1.275f, Play.Manager.cameraController.rigid.velocity.y, 3);
         Assert.Equal(0f, Play.Ball.transform.position.x, 2);
         Play.Do("press 540 300", "drag 640 300 0.5", "release", "wait 2");
-        Assert.True(Play.Ball.transform.position.x > 0.5f);
+        float x = Play.Ball.transform.position.x;
+        Assert.True(x > 0.5f);
+        // A finger held still does not push, though its press frame runs no physics step.
+        Play.Do("press 100 300", "wait 0.5", "release");
+        Assert.Equal(x, Play.Ball.transform.position.x, 2);
         int score = (int)Play.Manager.score;
         Assert.True(score > 2);
         Assert.Contains("txt_score: " + score + "\n", Play.Screen);
         Assert.True(Play.Manager.uiManager.imgs.img_bar.fillAmount > 0.05f);
+        // Falling back and climbing again to a height already reached scores nothing.
+        Play.Do("press 540 300", "drag 540 100 0.3", "release");
+        float best = Play.Manager.score, y = Play.Ball.transform.position.y;
+        Play.Do("wait 1");
+        Assert.True(Play.Ball.transform.position.y < y - 2);
+        Play.RideTo(y);
+        Assert.Equal(best, Play.Manager.score);
         // A long drag stops at the track's wall.
         Play.Do("press 540 300", "drag 0 300 0.5", "release", "wait 1");
         Assert.InRange(Play.Ball.transform.position.x, -4.4f, -3.5f);

@@ -137,17 +137,14 @@ namespace UnityEngine
                 Send(b, "Start");
             }
             fixedTime += delta;
-            bool stepped = false;
             while (fixedTime >= Time.fixedDeltaTime)
             {
                 fixedTime -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
                 SendAll("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
-                stepped = true;
             }
             Time.deltaTime = delta;
-            if (stepped) Input.down = false;
             SendAll("Update");
             Tick(false);
             SendAll("LateUpdate");
@@ -171,6 +168,7 @@ namespace UnityEngine
                     c.go.components.Remove(c);
                 }
             }
+            Input.down = false;
             LoadPending();
         }
 

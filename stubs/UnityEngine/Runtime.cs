@@ -13,7 +13,7 @@ namespace UnityEngine
         public static float timeScale = 1, fixedDeltaTime = 0.02f;
     }
 
-    /// <summary>Mouse button 0 and its position, set by the host.</summary>
+    /// <summary>Mouse button 0 and its position, set by the host; a press counts as down for the next frame only.</summary>
     public static class Input
     {
         internal static bool held, down;
