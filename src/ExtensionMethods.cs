@@ -34,12 +34,12 @@ public static class ExtensionMethods
     /// </summary>
     public static string[] TrimSplit(this string s, char separator)
     {
-        string[] sArch = s.Trim().Split(separator);
-        for (int i = 0; i < sArch.Length; i++)
+        string[] pieces = s.Trim().Split(separator);
+        for (int i = 0; i < pieces.Length; i++)
         {
-            sArch[i] = sArch[i].Trim();
+            pieces[i] = pieces[i].Trim();
         }
-        return sArch;
+        return pieces;
     }
     
     public static string UppercaseFirstLetter(this string s)

@@ -113,11 +113,10 @@ public class GameManager : MonoBehaviour
             speeds = "100,150,160,170,180";
         }
         // speedList[0] is the number of levels per cycle; later entries are camera speeds.
-        string[] deneme = speeds.Trim().Split(',');
-        foreach (string stx in deneme)
+        string[] speedEntries = speeds.Trim().Split(',');
+        foreach (string speedEntry in speedEntries)
         {
-            int x = int.Parse(stx);
-            speedList.Add(x);
+            speedList.Add(int.Parse(speedEntry));
         }
     }
 
@@ -132,7 +131,7 @@ public class GameManager : MonoBehaviour
             SaveLoadManager.setAllTimeBest((int)score);
         }
         isRunning = false;
-        uiManager.gamOverAnimation(onGameOverAnimCompleted);
+        uiManager.gameOverAnimation(onGameOverAnimCompleted);
         levelGenerator.playerController.setActive(false);
         if (collision)
         {

@@ -247,7 +247,7 @@ public class UIManager : MonoBehaviour {
     }
     // -----------------------------------------------------------------------------------------
 
-    public void gamOverAnimation(System.Action onComplete) {
+    public void gameOverAnimation(System.Action onComplete) {
         // Time is slowed first, so the flash's 1 * timeScale duration is set at the 0.2 scale.
         slowDownTimer();
         imgs.img_flash.enabled = true;

@@ -8,15 +8,15 @@ public class VibrationManager : MonoBehaviour {
     /// </summary>
     public static void Vibrate(HapticTypes type) {
         if(SaveLoadManager.vibrationActive()) {
-            bool sdkInt = false;
+            bool sdkAbove24 = false;
             using(AndroidJavaClass version = new AndroidJavaClass("android.os.Build$VERSION")) {
                 // On Android API level 24 and below, LightImpact and Warning are skipped. All
                 // other haptic types still play.
                 if(version.GetStatic<int>("SDK_INT") > 24) {
-                    sdkInt = true;
+                    sdkAbove24 = true;
                 }
             }
-            if(sdkInt || !(type == HapticTypes.LightImpact || type == HapticTypes.Warning)) {   
+            if(sdkAbove24 || !(type == HapticTypes.LightImpact || type == HapticTypes.Warning)) {   
                 MMVibrationManager.Haptic(type);
             }
         }
