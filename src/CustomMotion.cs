@@ -82,13 +82,13 @@ public class CustomMotion : MonoBehaviour {
     public void setSpeedVector (int speed, int directionXY, int directionZ) {
         // Angles are in degrees. For example, speed 12 with both angles 0 gives 12 × 0.083 ≈ 1
         // along +x.
-        spdVec = speed * Mathf.Cos ((float) directionXY * Mathf.Deg2Rad) * Vector3.right * 0.083f * Mathf.Cos ((float) directionZ * Mathf.Deg2Rad) + speed * Mathf.Sin ((float) directionXY * Mathf.Deg2Rad) * Vector3.up * 0.083f * Mathf.Cos ((float) directionZ * Mathf.Deg2Rad) + speed * Mathf.Sin ((float) directionZ * Mathf.Deg2Rad) * Vector3.back * 0.083f;
+        spdVec = speed * Mathf.Cos (directionXY * Mathf.Deg2Rad) * Vector3.right * 0.083f * Mathf.Cos (directionZ * Mathf.Deg2Rad) + speed * Mathf.Sin (directionXY * Mathf.Deg2Rad) * Vector3.up * 0.083f * Mathf.Cos (directionZ * Mathf.Deg2Rad) + speed * Mathf.Sin (directionZ * Mathf.Deg2Rad) * Vector3.back * 0.083f;
     }
 
     public void setBoomerangOrFriction (int boomerang, int frictionOrPattern) {
         if (boomerang == 0) {
-            rigid.angularDrag = (float) frictionOrPattern / 10f;
-            rigid.drag = (float) frictionOrPattern / 10f;
+            rigid.angularDrag = frictionOrPattern / 10f;
+            rigid.drag = frictionOrPattern / 10f;
             if (frictionOrPattern == 0) {
                 GetComponent<Collider>().material = GameManager.instance.levelGenerator.physMats[0];
             }
@@ -102,7 +102,7 @@ public class CustomMotion : MonoBehaviour {
         }
         // For example, boomerang 10 gives an angular frequency of 0.5 rad/s. Zero turns the
         // oscillation off.
-        bmrg = (float) boomerang / 20f;
+        bmrg = boomerang / 20f;
     }
 
     public void setAngularVelocity (Vector3 angularVelocity) {

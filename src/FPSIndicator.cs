@@ -24,7 +24,7 @@ public class FPSIndicator : MonoBehaviour
 
         style.alignment = TextAnchor.UpperLeft;
         style.fontSize = h * 2 / 100;
-        style.normal.textColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+        style.normal.textColor = Color.white;
         float ms = deltaTime * 1000.0f;
         float fps = 1.0f / deltaTime;
 

@@ -90,12 +90,12 @@ public class GameManager : MonoBehaviour
             // of 1.5.
             if (SaveLoadManager.getLevel() < 4)
             {
-                cameraController.setSpeed((float)speedList[1] * 0.0085f);
+                cameraController.setSpeed(speedList[1] * 0.0085f);
             }
             else if (SaveLoadManager.getLevelCycle() < (speedList.Count - 1))
-                cameraController.setSpeed((float)speedList[SaveLoadManager.getLevelCycle() + 1] / 100f);
+                cameraController.setSpeed(speedList[SaveLoadManager.getLevelCycle() + 1] / 100f);
             else
-                cameraController.setSpeed((float)speedList[(speedList.Count - 1)] / 100f);
+                cameraController.setSpeed(speedList[speedList.Count - 1] / 100f);
         }
         uiManager.startGameAnim();
         isRunning = true;

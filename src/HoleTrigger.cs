@@ -70,7 +70,7 @@ public class HoleTrigger : MonoBehaviour
             if (collision.transform.localPosition.z > 0.8f)
             {
                 // player has gone to the back of the mesh, he is going to be destroyed.
-                LevelGenerator.gameOverLine = (transform.parent.name).ToInt("Collided enemy name: " + transform.parent.name) + 1;
+                LevelGenerator.gameOverLine = transform.parent.name.ToInt("Collided enemy name: " + transform.parent.name) + 1;
                 // bestHeight counts rows climbed from the bottom. For example, with 100 rows and
                 // gameOverLine 31, the height is 69.
                 if (GameManager.instance.levelGenerator.bestHeight < GameManager.instance.levelGenerator.data_column_length - LevelGenerator.gameOverLine)

@@ -81,18 +81,15 @@ public class LevelGenerator : MonoBehaviour
         int last_version_int = 0, modify_version_int = 0, actual_version_int = 0;
         for (int i = 0; i < last_version.Length; i++)
         {
-            int temp_int = last_version.Substring(i, 1).ToInt("last version");
-            last_version_int += temp_int * 10.ToPowerOf((last_version.Length - 1) - i);
+            last_version_int += last_version.Substring(i, 1).ToInt("last version") * 10.ToPowerOf((last_version.Length - 1) - i);
         }
         for (int i = 0; i < modify_version.Length; i++)
         {
-            int temp_int = modify_version.Substring(i, 1).ToInt("modify version");
-            modify_version_int += temp_int * 10.ToPowerOf((modify_version.Length - 1) - i);
+            modify_version_int += modify_version.Substring(i, 1).ToInt("modify version") * 10.ToPowerOf((modify_version.Length - 1) - i);
         }
         for (int i = 0; i < actual_version.Length; i++)
         {   
-            int temp_int = actual_version.Substring(i, 1).ToInt("actual version");
-            actual_version_int += temp_int * 10.ToPowerOf((actual_version.Length - 1) - i);
+            actual_version_int += actual_version.Substring(i, 1).ToInt("actual version") * 10.ToPowerOf((actual_version.Length - 1) - i);
         }
         // 110 <= 119 always holds, so the stored level order is overwritten on every start.
         if (last_version_int == actual_version_int || modify_version_int <= actual_version_int) {
@@ -442,7 +439,7 @@ public class LevelGenerator : MonoBehaviour
                             colorIndex -= colorSwapDif;
                             localScale /= 8f;
                             temp.tag = "Neutral";
-                            (temp.transform).SetPositionX(Mathf.Clamp(startVector.x, -3.905f, 3.905f));
+                            temp.transform.SetPositionX(Mathf.Clamp(startVector.x, -3.905f, 3.905f));
                             break;
                         case 5:
                             temp.GetComponent<ColorSwap>().color = colorSwapDif;
@@ -463,7 +460,7 @@ public class LevelGenerator : MonoBehaviour
 
                     // Appearance Properties
                     temp.GetComponent<MeshRenderer>().material = materials[colorIndex];
-                    temp.transform.Rotate(0.0f, 0.0f, (float)rotation);
+                    temp.transform.Rotate(0.0f, 0.0f, rotation);
                     temp.transform.localScale = localScale;
                     temp.GetComponent<Rigidbody>().mass *= localScale.magnitude;
 
@@ -548,7 +545,7 @@ public class LevelGenerator : MonoBehaviour
                                 break;
                         }
                         temp.GetComponent<MeshRenderer>().material = materials[colorIndex];
-                        temp.transform.Rotate(0.0f, 0.0f, (float)rotation);
+                        temp.transform.Rotate(0.0f, 0.0f, rotation);
                         temp.transform.localScale = localScale;
                         temp.GetComponent<Rigidbody>().mass *= localScale.magnitude;
 
@@ -590,22 +587,21 @@ public class LevelGenerator : MonoBehaviour
 
     public void PreserveZ(Transform transform)
     {
-        float temp_x = transform.localPosition.x;
         Vector3 temp = transform.localPosition;
-        transform.localPosition = new Vector3(temp_x, temp.y, 0);
+        transform.localPosition = new Vector3(temp.x, temp.y, 0);
     }
 
     private void AdjustPlatform()
     {
-        floorMaterial.SetInt("_Height", ((int)startPos_y + 2));
-        materials[5].SetInt("_Height", ((int)startPos_y + 2));
+        floorMaterial.SetInt("_Height", (int)startPos_y + 2);
+        materials[5].SetInt("_Height", (int)startPos_y + 2);
     }
 
     private void placeFinishLine()
     {
         finishLine.transform.position = (Vector2.up * startPos_y) + (Vector2.up * 4);
         PreserveZ(finishLine.transform);
-        UIManager.max_Y = (float)startPos_y + 3;
+        UIManager.max_Y = startPos_y + 3;
     }
 
     private void setPlayerColor(string s)

@@ -23,9 +23,9 @@ public class RateManager : MonoBehaviour
         if(lastRateLevel == 0)
             return true;
         else if(SaveLoadManager.getRateStatus() == 2)
-            return lastRateLevel == SaveLoadManager.getLevel() ? false : true;
+            return lastRateLevel != SaveLoadManager.getLevel();
         else if(SaveLoadManager.getRateStatus() == 1)
-            return lastRateLevel == SaveLoadManager.getLevel() ? false : true;
+            return lastRateLevel != SaveLoadManager.getLevel();
         return false;
     }
 
@@ -74,7 +74,7 @@ public class RateManager : MonoBehaviour
 
     public void OnInputChangeReview(InputField input)
     {
-        GameManager.instance.uiManager.btns.btn_submit.interactable = (input.text.Length > 0) ? true : false;
+        GameManager.instance.uiManager.btns.btn_submit.interactable = input.text.Length > 0;
     }
 
     public void OnInputEndReview(InputField input)

@@ -55,7 +55,7 @@ public class UIManager : MonoBehaviour {
     private void Start() {
         LocalizationManager.SetPermaTexts();
         /// Show Build Mode buttons for admin.
-        if(SaveLoadManager.getAdminRights() == 55) {
+        if(SaveLoadManager.isAdmin()) {
             fpsIndicator.SetActive(true);
             buildButton.SetActive(true);
             restartButton.SetActive(true);
@@ -125,11 +125,9 @@ public class UIManager : MonoBehaviour {
         // stays visible.
         b.enabled |= isActive;
 
-        float r = b.image.color.r;
-        float g = b.image.color.g;
         Color oldColor = b.image.color;
         // Only alpha changes: 1 to show, 0 to hide.
-        Color newColor = new Color(r, g, oldColor.b, isActive ? 1 : 0);
+        Color newColor = new Color(oldColor.r, oldColor.g, oldColor.b, isActive ? 1 : 0);
         // Tween durations are multiplied by timeScale, so at 0.2 a 0.45 s fade runs in 0.09 s of
         // scaled time.
         b.image.DOColor(newColor, 0.45f * Time.timeScale).OnComplete(() => b.enabled &= isActive);
@@ -139,10 +137,8 @@ public class UIManager : MonoBehaviour {
         b.interactable = isActive;
         b.enabled |= isActive;
 
-        float r = b.image.color.r;
-        float g = b.image.color.g;
         Color oldColor = b.image.color;
-        Color newColor = new Color(r, g, oldColor.b, isActive ? 1 : 0);
+        Color newColor = new Color(oldColor.r, oldColor.g, oldColor.b, isActive ? 1 : 0);
         b.image.DOColor(newColor, 0.45f * Time.timeScale).OnComplete(() => b.enabled &= isActive);
         yield return null;
     }
@@ -153,10 +149,8 @@ public class UIManager : MonoBehaviour {
         }
         i.enabled |= isActive;
 
-        float r = i.color.r;
-        float g = i.color.g;
         Color oldColor = i.color;
-        Color newColor = new Color(r, g, oldColor.b, isActive ? 1 : 0);
+        Color newColor = new Color(oldColor.r, oldColor.g, oldColor.b, isActive ? 1 : 0);
         // The panel's own background uses bg_a instead of full opacity, for example 0.9 for the
         // restart and continue panels.
         if(i == bg & isActive) {
@@ -171,17 +165,15 @@ public class UIManager : MonoBehaviour {
         }
         t.enabled |= isActive;
 
-        float r = t.color.r;
-        float g = t.color.g;
         Color oldColor = t.color;
         // Hidden texts go to alpha 0. Shown texts go to 1, except txt_csvCode, which goes to 0.5.
-        Color newColor = new Color(r, g, oldColor.b, !isActive ? 0 : t.transform != txts.txt_csvCode.transform ? 1 : 0.5f);
+        Color newColor = new Color(oldColor.r, oldColor.g, oldColor.b, !isActive ? 0 : t.transform != txts.txt_csvCode.transform ? 1 : 0.5f);
         t.DOColor(newColor, 0.45f * Time.timeScale).OnComplete(() => t.enabled &= isActive);
     }
     // -----------------------------------------------------------------------------------------
 
     public void setLevelTexts(int i) {
-        txts.txt_lvlStart.text = (i).ToString();
+        txts.txt_lvlStart.text = i.ToString();
         txts.txt_lvlEnd.text = (i + 1).ToString();
         string stage = LocalizationManager.Stage + SaveLoadManager.getLevel();
         txts.txt_restartStage.text = txts.txt_continueStage.text = txts.txt_welcome.text = stage;
