@@ -58,11 +58,11 @@ public class QualityController : MonoBehaviour
     {
         for (int j = 0; j < 3; j++)
         {
-            yield return new WaitUntil(() => GameManager.isRunning == true);
+            yield return new WaitUntil(() => GameManager.isRunning);
             isCalculating = true;
             Debug.Log("logging fps");
 
-            yield return new WaitUntil(() => GameManager.isRunning == false);
+            yield return new WaitUntil(() => !GameManager.isRunning);
             isCalculating = false;
             Debug.Log(fpsTotal / totalUpdate);
 
